@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no fields or methods; attaching it adds no behaviour.
+/// </summary>
+public class BadgeRemover : MonoBehaviour 
+{
+}
