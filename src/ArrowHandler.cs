@@ -62,8 +62,6 @@ public class ArrowHandler : MonoBehaviour
 		}
 		
 		SpeedBoomTime = 0.15f;
-		// Recomputed from the previous lifetime before the set's own lifetime is applied below.
-		StartGracePeriod = ArrowLifetime * 0.25f;
 		
 		mArrowRoot = new GameObject("ArrowRoot").transform;
 		mArrowRoot.parent = transform;
@@ -72,6 +70,7 @@ public class ArrowHandler : MonoBehaviour
 		
 		mArrowDispatchDelay = set.mArrowDispatchDelay;
 		mArrowLifetime = set.mArrowLifetime;
+		StartGracePeriod = ArrowLifetime * 0.25f;
 		PerfectTime = ArrowLifetime * mPerfectPosition;
 		
 		mPerfect.localPosition = Vector3.right * Mathf.Lerp(mStart.position.x, mEnd.position.x, mPerfectPosition);

@@ -83,7 +83,7 @@ public class NeoLanguageManager
 	/// </summary>
 	public static string GetRandomHint(){
 		int num = GetNumOfHints();
-		int i = 0;
+		int i = num > 1 ? mLastHint : 0;
 		if(num > 1){
 			while(mLastHint == i){
 				i = UnityEngine.Random.Range(0,num);

@@ -103,6 +103,8 @@ public class SocialManager : MonoBehaviour
 		{
 			FacebookManager.sessionOpenedEvent += SessionOpenedEvent;
 			FacebookManager.loginFailedEvent += LoginFailedEvent;
+			FacebookManager.reauthorizationSucceededEvent += ReauthorizationSucceededEvent;
+			FacebookManager.reauthorizationFailedEvent += ReauthorizationFailedEvent;
 		}
 	}
 	
@@ -112,6 +114,8 @@ public class SocialManager : MonoBehaviour
 		{
 			FacebookManager.sessionOpenedEvent -= SessionOpenedEvent;
 			FacebookManager.loginFailedEvent -= LoginFailedEvent;
+			FacebookManager.reauthorizationSucceededEvent -= ReauthorizationSucceededEvent;
+			FacebookManager.reauthorizationFailedEvent -= ReauthorizationFailedEvent;
 		}
 	}
 	
@@ -127,6 +131,24 @@ public class SocialManager : MonoBehaviour
 	
 	public static void ShareOnFacebook(string id, Dictionary<string, string> keys)
 	{
+		if(Local == null || !SharingActivated) return;
+		mSavedID = id;
+		mSavedKeys = keys;
+		if(Application.internetReachability == NetworkReachability.NotReachable)
+		{
+			ChoicePopups.RequestPopup(new ChoicePopups.ChoicePopupRequest{ UseTags = true, Small = true, Title = "POPUP_SHARE_OFFLINE_TITLE", Text = "POPUP_SHARE_OFFLINE_TEXT", A_ButtonText = "BUTTON_GIVE_UP", A_Choice = GiveUpShareOnFacebook, B_ButtonText = "BUTTON_RETRY", B_Choice = RetryShareOnFacebook });
+			return;
+		}
+		foreach(FeedShare share in Local.mFacebookShares)
+		{
+			if(share.id == id)
+			{
+				mCurrentShare = share;
+				mCurrentKeys = keys;
+				mGetShareInfo = new WWW(Local.mBaseURLs[(int)TeamCentralControl.Team] + id);
+				return;
+			}
+		}
 	}
 	
 	private static void RetryShareOnFacebook()
@@ -136,7 +158,8 @@ public class SocialManager : MonoBehaviour
 	
 	private static void GiveUpShareOnFacebook()
 	{
-		
+		mSavedID = null;
+		mSavedKeys = null;
 	}
 	
 	private static WWW mGetShareInfo = null;
@@ -349,6 +372,14 @@ public class SocialManager : MonoBehaviour
 	
 	public static void ShareToFacebook(string message,string imagePath, string link, Dictionary<string,string> optional)
 	{
+		WWWForm form = new WWWForm();
+		form.AddField("message", message);
+		foreach(var pair in optional)
+		{
+			form.AddField(pair.Key, pair.Value);
+		}
+		form.AddField("access_token", GetFBAccessToken());
+		new WWW("https://graph.facebook.com/me/feed", form);
 	}
 
 	static void PrintFacebookError( string error, object errorObject )

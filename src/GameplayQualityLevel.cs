@@ -1,0 +1,5 @@
+public enum GameplayQualityLevel
+{
+	Low,
+	High
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Open Graph actions the game posts.
+/// </summary>
+public enum OGC
+{
+	Gain
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using Xunit;
+
+public class SmokeTests : GameTest
+{
+	[Fact]
+	public void Builds() { Host.Frame(); Assert.Empty(Host.Errors); }
+}
