@@ -136,7 +136,9 @@ public class SocialManager : MonoBehaviour
 		mSavedKeys = keys;
 		if(Application.internetReachability == NetworkReachability.NotReachable)
 		{
-			ChoicePopups.RequestPopup(new ChoicePopups.ChoicePopupRequest{ UseTags = true, Small = true, Title = "POPUP_SHARE_OFFLINE_TITLE", Text = "POPUP_SHARE_OFFLINE_TEXT", A_ButtonText = "BUTTON_GIVE_UP", A_Choice = GiveUpShareOnFacebook, B_ButtonText = "BUTTON_RETRY", B_Choice = RetryShareOnFacebook });
+			ChoicePopups.RequestPopup(new ChoicePopups.ChoicePopupRequest{ UseTags = true, Small = true,
+				Title = "POPUP_SHARE_OFFLINE_TITLE", Text = "POPUP_SHARE_OFFLINE_TEXT",
+				A_ButtonText = "BUTTON_GIVE_UP", A_Choice = GiveUpShareOnFacebook, B_ButtonText = "BUTTON_RETRY", B_Choice = RetryShareOnFacebook });
 			return;
 		}
 		foreach(FeedShare share in Local.mFacebookShares)
@@ -158,8 +160,7 @@ public class SocialManager : MonoBehaviour
 	
 	private static void GiveUpShareOnFacebook()
 	{
-		mSavedID = null;
-		mSavedKeys = null;
+		
 	}
 	
 	private static WWW mGetShareInfo = null;
