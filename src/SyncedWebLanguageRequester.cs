@@ -1,4 +1,3 @@
-using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
@@ -9,9 +8,8 @@ public static class SyncedWebLanguageRequester
 {
 	static Dictionary<string, Dictionary<string, object>> mTexts = new Dictionary<string, Dictionary<string, object>>();
 
-	// The used language is read from PlayerPrefs: NeoLanguageManager asks here before it loads.
-	public static bool HasKey(string key) { return PlayerPrefs.HasKey("UsedLanguage") && Has(PlayerPrefs.GetString("UsedLanguage"), key); }
-	public static string Get(string key) { return (string)mTexts[PlayerPrefs.GetString("UsedLanguage")][key]; }
+	public static bool HasKey(string key) { return Has(NeoLanguageManager.UsedLanguage, key); }
+	public static string Get(string key) { return (string)mTexts[NeoLanguageManager.UsedLanguage][key]; }
 	public static bool DefaultHasKey(string key) { return Has("English", key); }
 	public static string DefaultGet(string key) { return (string)mTexts["English"][key]; }
 
