@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection.Emit;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -14,19 +13,6 @@ public class FacebookTests : GameTest
 	WebServer web = new WebServer();
 	int n;
 
-	// GameTest's TypeInitializer.Invoke does not rerun a class constructor on .NET: rerun them here.
-	public FacebookTests()
-	{
-		foreach (Type t in typeof(PopupManager).Assembly.GetTypes())
-			if (t.TypeInitializer != null && !t.IsGenericTypeDefinition)
-			{
-				var m = new DynamicMethod("", null, null, t.Module, true);
-				var il = m.GetILGenerator();
-				il.Emit(OpCodes.Call, t.TypeInitializer);
-				il.Emit(OpCodes.Ret);
-				m.Invoke(null, null);
-			}
-	}
 
 	static T C<T>(GameObject p) where T : Component { return Host.New(typeof(T).Name, p).AddComponent<T>(); }
 

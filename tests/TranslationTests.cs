@@ -1,25 +1,11 @@
 using System;
 using System.IO;
-using System.Reflection.Emit;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class TranslationTests : GameTest
 {
-	// GameTest's TypeInitializer.Invoke does not run a type initializer twice: run them here.
-	public TranslationTests()
-	{
-		foreach (Type t in typeof(PopupManager).Assembly.GetTypes())
-			if (t.TypeInitializer != null && !t.IsGenericTypeDefinition)
-			{
-				DynamicMethod m = new DynamicMethod("", null, null, t, true);
-				ILGenerator il = m.GetILGenerator();
-				il.Emit(OpCodes.Call, t.TypeInitializer);
-				il.Emit(OpCodes.Ret);
-				m.CreateDelegate<Action>()();
-			}
-	}
 
 	static SpriteText Label(string tag)
 	{

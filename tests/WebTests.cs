@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection.Emit;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -10,19 +9,6 @@ public class WebTests : GameTest
 	const string A = "7a393b14fabb4b0987f6e7e8f08377a8", B = "2b081e1bcb144d80b35f7687b7055170";
 	List<string> Asked = new List<string>();
 
-	// GameTest's TypeInitializer.Invoke does not run a type initializer again: run them here.
-	public WebTests()
-	{
-		foreach (Type t in typeof(PopupManager).Assembly.GetTypes())
-			if (t.TypeInitializer != null && !t.IsGenericTypeDefinition)
-			{
-				DynamicMethod m = new DynamicMethod("", null, null, t, true);
-				ILGenerator il = m.GetILGenerator();
-				il.Emit(OpCodes.Call, t.TypeInitializer);
-				il.Emit(OpCodes.Ret);
-				m.CreateDelegate<Action>()();
-			}
-	}
 
 	WebServer Server()
 	{
