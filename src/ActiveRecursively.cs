@@ -35,7 +35,7 @@ public class ActiveRecursively : MonoBehaviour
 
     public void SetActiveRecursively(bool state)
     {
-        // mGO is only filled by Initialize, so calling this before it runs dereferences null.
+        if (mGO == null) Initialize();
         for (int tIndex = 0; tIndex < mGO.Length; ++tIndex)
         {
             mGO[tIndex].SetActive(state);
