@@ -7,9 +7,6 @@ public class SoundTests : GameTest
 	// the one blank clip under a second id, for a second track
 	const string M = "Music", N = "./Music";
 
-	// GameTest nulls static fields but cannot re-run their initializers on .NET
-	public SoundTests() { typeof(SoundManager).GetField("mLoops", (System.Reflection.BindingFlags)40).SetValue(null, new System.Collections.Generic.List<AudioSource>()); }
-
 	static T Make<T>(System.Action<T> set) where T : Component
 	{
 		GameObject g = Host.New(typeof(T).Name);
