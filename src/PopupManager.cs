@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 /// <summary>
 /// Singleton that keeps two sets of open popups: plain ones in mViewPopups and prioritized ones in
@@ -187,13 +188,11 @@ public class PopupManager : MonoBehaviour
         if(mViewPopups == null || mSortedPopups == null)
             return;
         
-        while (mViewPopups.Contains(null))
-        {
-            mViewPopups.Remove(null);
-        }
+        for (int i = mViewPopups.Count - 1; i >= 0; i--)
+            if (mViewPopups[i] == null) mViewPopups.RemoveAt(i);
         // Removes one null entry per pass and restarts the scan, since removal inside a foreach
         // would invalidate it.
-        while (mSortedPopups.ContainsValue(null))
+        while (mSortedPopups.Values.Any(p => p == null))
         {
             SortedDictionary<int, Popup>.KeyCollection keys = Instance.mSortedPopups.Keys;
             foreach (int key in keys)
