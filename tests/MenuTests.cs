@@ -2,26 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
 public class MenuTests : GameTest
 {
-	// GameTest's TypeInitializer.Invoke leaves the static fields it nulled unset on .NET 10: run the initializers here.
-	public MenuTests()
-	{
-		foreach (Type t in typeof(PopupManager).Assembly.GetTypes())
-			if (t.TypeInitializer != null && !t.IsGenericTypeDefinition)
-			{
-				var d = new DynamicMethod("", null, null, t.Module, true);
-				var il = d.GetILGenerator();
-				il.Emit(OpCodes.Call, t.TypeInitializer);
-				il.Emit(OpCodes.Ret);
-				d.Invoke(null, null);
-			}
-	}
-
 	static AnimationClip Clip(string f, float len)
 	{
 		var c = new AnimationClip { name = f, length = len };
