@@ -3,12 +3,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Material { public Texture mainTexture; }
+	public class Material : Object { public Texture mainTexture; }
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material material { get; set; } = new Material();
+		public Material material = new Material();
 	}
 
 	public class ParticleSystem : Component
