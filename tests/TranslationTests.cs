@@ -117,13 +117,13 @@ public class TranslationTests : GameTest
 		Assert.Equal(langs, l.Select(x => x.mLabel.Text));
 		Assert.Equal(new float[] { -150, -50, 50, 150, -100, 100 }, l.Select(x => x.transform.localPosition.x));
 		Assert.Equal(new float[] { 0, 0, 0, 0, -100, -100 }, l.Select(x => x.transform.localPosition.y));
-		Assert.Equal(new[] { "Yes", "Swipe as soon as an arrow appears for a perfect score." }, new[] { a.Text, b.Text });
+		Assert.Equal(new[] { "Yes", "Swipe when the arrow is three quarters of the way along for a perfect score." }, new[] { a.Text, b.Text });
 		UIButton es = l[1].GetComponent<UIButton>();
 		Press(es, POINTER_INFO.INPUT_EVENT.PRESS);
 		Assert.Equal("English", NeoLanguageManager.UsedLanguage);
 		Press(es);
 		Assert.Equal("Spanish", NeoLanguageManager.UsedLanguage);
-		Assert.Equal(new[] { "Sí", "Desliza en cuanto aparezca una flecha para lograr un perfecto." }, new[] { a.Text, b.Text });
+		Assert.Equal(new[] { "Sí", "Desliza cuando la flecha lleve tres cuartos de su recorrido para lograr un perfecto." }, new[] { a.Text, b.Text });
 		Assert.Equal(new[] { false, true, false, false, false, false }, l.Select(x => x.mSelected.activeSelf));
 		Assert.Empty(Host.Errors);
 	}
