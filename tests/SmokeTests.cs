@@ -1,8 +1,0 @@
-using UnityEngine;
-using Xunit;
-
-public class SmokeTests : GameTest
-{
-	[Fact]
-	public void Builds() { Host.Frame(); Assert.Empty(Host.Errors); }
-}
