@@ -19,7 +19,7 @@ public class NumberStringFormat
 
         // Each inserted space lengthens the string by one, so the step is 4 to move three digits
         // further left.
-        for (int currentIndex = 3; currentIndex < number.Length; number = number.Insert(number.Length - (currentIndex), " "), currentIndex += 4)
+        for (int currentIndex = 3; currentIndex < number.TrimStart('-').Length; number = number.Insert(number.Length - (currentIndex), " "), currentIndex += 4)
         {
         }
 

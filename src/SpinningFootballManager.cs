@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the spinning football while any load is under way.
+/// Shows the spinning football while any load is under way; a scene's manager starts with none,
+/// since its loads are over once it is there.
 /// </summary>
 public class SpinningFootballManager : MonoBehaviour
 {
@@ -13,6 +14,7 @@ public class SpinningFootballManager : MonoBehaviour
 	void Awake()
 	{
 		Local = this;
+		mCount = 0;
 		Refresh();
 	}
 

@@ -225,10 +225,10 @@ public class MenuTests : GameTest
 	{
 		var m = PM();
 		LoadingController lc = null;
-		SpinningFootballManager s = null;
+		SpinningFootballManager s = null, menuS = null;
 		GameObject menu = null;
 		Host.Scene("LoadingScene", () => { lc = M<LoadingController>(); s = M<SpinningFootballManager>(); PopupManager.PolitePopup(Pop(), 5); });
-		Host.Scene("Menu", () => menu = Host.New("menu"));
+		Host.Scene("Menu", () => { menu = Host.New("menu"); menuS = M<SpinningFootballManager>(); });
 		LoadingController.Load("Menu");
 		Host.Frame();
 		Host.Frame();
@@ -238,7 +238,7 @@ public class MenuTests : GameTest
 			v.Add(lc.mBar.Value);
 		Assert.True(v.Count > 2 && v[0] == 0);
 		Assert.Equal(v.Distinct().Order(), v);
-		Assert.True(menu && !m.PopupBackground.activeSelf);
+		Assert.True(menu && !m.PopupBackground.activeSelf && !menuS.mFootball.activeSelf);
 		Assert.Empty(Host.Errors);
 	}
 

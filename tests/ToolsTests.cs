@@ -75,6 +75,7 @@ public class ToolsTests : GameTest, IDisposable
 		Assert.Equal("1 234", NumberStringFormat.Format("1234"));
 		Assert.Equal("123 456", NumberStringFormat.Format(123456));
 		Assert.Equal("1 234 567 890", NumberStringFormat.Format(1234567890));
+		Assert.Equal("-123 456", NumberStringFormat.Format(-123456));
 	}
 
 	[Fact]
