@@ -5,7 +5,7 @@ public interface IUIObject { }
 
 public struct POINTER_INFO
 {
-	public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP, MOVE, MOVE_OFF, RELEASE_OFF, DRAG }
+	public enum INPUT_EVENT { PRESS, TAP }
 	public INPUT_EVENT evt;
 	public IUIObject targetObj;
 }

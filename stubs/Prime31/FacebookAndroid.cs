@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Prime31
 {
-	public enum FacebookSessionLoginBehavior { SSO_WITH_FALLBACK, SSO_ONLY, SUPPRESS_SSO }
+	public enum FacebookSessionLoginBehavior { SSO_ONLY }
 
 	public static class FacebookAndroid
 	{

@@ -20,12 +20,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour { }
 
-	public struct LayerMask
-	{
-		public int value;
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
-	}
+	public struct LayerMask { }
 
 	public class AudioSource : Behaviour
 	{

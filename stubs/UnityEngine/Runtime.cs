@@ -24,7 +24,7 @@ namespace UnityEngine
 		public Vector2 position;
 	}
 
-	public enum KeyCode { None, Escape, Space, Return, Backspace, Menu }
+	public enum KeyCode { Escape }
 
 	public static class Input
 	{
@@ -34,9 +34,9 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return Host.mKeys.Contains(key); }
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, WebGLPlayer }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { Catalan, Dutch, English, French, German, Italian, Portuguese, Spanish, Swedish, Unknown }
+	public enum RuntimePlatform { IPhonePlayer, Android, LinuxPlayer }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum SystemLanguage { English, French, Spanish }
 
 	public class AsyncOperation
 	{
@@ -144,7 +144,7 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { mSeconds = seconds; }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight }
+	public enum TextAnchor { UpperLeft }
 	public class GUIStyle { public bool wordWrap; public TextAnchor alignment; }
 	public class GUISkin { public GUIStyle box = new GUIStyle(); }
 

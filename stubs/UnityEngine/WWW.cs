@@ -12,7 +12,6 @@ namespace UnityEngine
 		/// <summary>Host side: the fields added, for the handler to read.</summary>
 		public Dictionary<string, string> Fields = new Dictionary<string, string>();
 		public void AddField(string fieldName, string value) { Fields[fieldName] = value; }
-		public void AddField(string fieldName, int i) { Fields[fieldName] = i.ToString(); }
 	}
 
 	public class WWW
@@ -21,7 +20,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public bool isDone { get; private set; }
 		public string error { get; private set; }
-		public byte[] bytes { get { return mBytes; } }
 		public string text { get { return Encoding.UTF8.GetString(mBytes); } }
 		public Texture2D texture { get { return new Texture2D(); } }
 
