@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the spinning football while any load is under way; a scene's manager starts with none,
-/// since its loads are over once it is there.
+/// Shows the spinning football while any load is under way.
 /// </summary>
 public class SpinningFootballManager : MonoBehaviour
 {
