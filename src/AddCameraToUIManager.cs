@@ -31,7 +31,7 @@ public class AddCameraToUIManager : MonoBehaviour {
         bool found = false;
         // Skips the add when the camera is already registered, so repeated level loads do not add
         // duplicates.
-        for (int i = 0; i < UIManager.instance.uiCameras.Length; ++i)
+        for (int i = 0; UIManager.instance != null && i < UIManager.instance.uiCameras.Length; ++i)
         {
             if (UIManager.instance.uiCameras[i].camera == mCam)
             {

@@ -121,7 +121,7 @@ public class Arrow : MonoBehaviour
 		
 		// The arrow becomes the active input target only after the grace period; with a lifetime
 		// of 2 that is after 0.5 seconds.
-		return mTimer >= ArrowHandler.StartGracePeriod;
+		return !mDone && mTimer >= ArrowHandler.StartGracePeriod;
 	}
 	
 	public void ShowGhost()
@@ -158,8 +158,11 @@ public class Arrow : MonoBehaviour
 		mRotationVelocity = 0;
 		// Undoes the parenting swap from BeginInput, so the rotation transform goes back under the
 		// arrow.
-		mTrans.parent = mRotationTransform.parent;
-		mRotationTransform.parent = mTrans;
+		if(mHasBegun)
+		{
+			mTrans.parent = mRotationTransform.parent;
+			mRotationTransform.parent = mTrans;
+		}
 		
 		if(GameplayQuality.EffectIsHigh && mSpinnParticles != null)
 		{
@@ -281,9 +284,9 @@ public class Arrow : MonoBehaviour
 		
 		Swipe -=  mStartPos;
 		SetDone();
-		// Spin velocity is swipe length over hold time, e.g. 0.4 of the screen in 0.2 s gives 2,
-		// or 360 degrees per second.
-		FinalSpinn(Swipe.magnitude / mInputTimer);
+		// Spin velocity is swipe length over hold time, at least one frame, e.g. 0.4 of the screen
+		// in 0.2 s gives 2, or 360 degrees per second.
+		FinalSpinn(Swipe.magnitude / Mathf.Max(mInputTimer, Time.deltaTime));
 	}
 
 	Vector2 GetTouchPos()

@@ -75,8 +75,6 @@ public class EliasMusicManager : MonoBehaviour
 			return;
 		}
 	
-		// When music is disabled, MusicPlaying always returns null, so every call here loads a
-		// fresh track, even if one with the same id already exists.
 		LolMusic m = MusicPlaying(id);
 		if (m != null)
 		{
@@ -125,7 +123,7 @@ public class EliasMusicManager : MonoBehaviour
 		if(!MusicEnabled)
 		{
 			track.source.volume = 0;
-			track.fadeToVolume = 0;
+			track.baseVolume = 0;
 		}
 		track.source.Play();
 		
@@ -144,10 +142,11 @@ public class EliasMusicManager : MonoBehaviour
 		if (m != null)
 		{
 			m.fadeOutAndStop = false;
-			// For an existing track, volume and pitch are set at once, but the fade targets are
-			// left unchanged. Update will then move volume and pitch back toward the old targets.
-			m.source.volume = volume;
+			// For an existing track, volume and pitch are set at once and kept as the fade targets.
+			m.source.volume = volume * m.baseVolume;
 			m.source.pitch = pitch;
+			m.fadeToVolume = volume;
+			m.fadeToPitch = pitch;
 			return;
 		}
 		
@@ -173,8 +172,7 @@ public class EliasMusicManager : MonoBehaviour
 		track.soundID = id;
 		track.source = src;
 		track.source.volume = volume;
-		// baseVolume stays 1, so the requested volume lives only in the fade target and is lost on
-		// unmute.
+		// baseVolume stays 1, so the requested volume lives in the fade target.
 		track.baseVolume = 1;
 		track.source.pitch = pitch;
 		track.fadeToVolume = volume;
@@ -185,7 +183,7 @@ public class EliasMusicManager : MonoBehaviour
 		if(!MusicEnabled)
 		{
 			track.source.volume = 0;
-			track.fadeToVolume = 0;
+			track.baseVolume = 0;
 		}
 		track.source.Play();
 		
@@ -243,7 +241,7 @@ public class EliasMusicManager : MonoBehaviour
 		if(!MusicEnabled)
 		{
 			track.source.volume = 0;
-			track.fadeToVolume = 0;
+			track.baseVolume = 0;
 		}
 		track.source.Play();
 		
@@ -408,11 +406,11 @@ public class EliasMusicManager : MonoBehaviour
 	
 	public static void MuteMusic(bool mute)
 	{
-		// The setting is saved before the volumes change. Unmuting restores baseVolume, which is
-		// always 1 here, rather than the volume each track last faded to.
+		// The setting is saved before the volumes change. Muting zeroes baseVolume and keeps each
+		// track's fade target, which unmuting restores.
 		MusicEnabled = !mute;
 		
-		if (Local.mMusicSources != null)
+		if (Local != null && Local.mMusicSources != null)
 		{
 			if (MusicEnabled)
 			{
@@ -420,8 +418,8 @@ public class EliasMusicManager : MonoBehaviour
 				{
 					if (Local.mMusicSources[i] != null)
 					{
-						Local.mMusicSources[i].source.volume = Local.mMusicSources[i].baseVolume;
-						Local.mMusicSources[i].fadeToVolume = Local.mMusicSources[i].baseVolume;
+						Local.mMusicSources[i].baseVolume = 1;
+						Local.mMusicSources[i].source.volume = Local.mMusicSources[i].fadeToVolume;
 					}
 				}
 			
@@ -433,7 +431,7 @@ public class EliasMusicManager : MonoBehaviour
 					if (Local.mMusicSources[i] != null)
 					{
 						Local.mMusicSources[i].source.volume = 0;
-						Local.mMusicSources[i].fadeToVolume = 0;
+						Local.mMusicSources[i].baseVolume = 0;
 					}
 				}
 			}
@@ -447,12 +445,6 @@ public class EliasMusicManager : MonoBehaviour
 			return null;
 		}
 		
-		// Returns null whenever music is disabled, so callers treat muted tracks as not playing.
-		if(!MusicEnabled)
-		{
-			return null;
-		}
-
 		if (Local.mMusicSources != null)
 		{
 			for (int i = 0; i < Local.mMusicSources.Length; i++)

@@ -196,6 +196,7 @@ public class NeoLanguageManager
         DebugManager.Log("NeoLang", "PleyerPrefs[UsedLanguage]:" + language);
 
         mCurrentLanguage = CSVParser.Load(language);
+        mKeys = null;
         // mLanguageName holds the language really loaded, which may be English after a fallback.
         mLanguageName = mCurrentLanguage["LanguageInUse"];
     }
@@ -231,7 +232,7 @@ public class NeoLanguageManager
 	
 	public static string GetLanguageCode(){
 		if (!PlayerPrefs.HasKey("UsedLanguage"))
-            PlayerPrefs.SetString("UsedLanguage",Application.systemLanguage.ToString());
+            Load();
 		// Only the part before the first '_' is mapped, and unknown languages map to "en".
 		string base_language = PlayerPrefs.GetString("UsedLanguage").Split("_"[0])[0];
 		switch (base_language) {

@@ -79,14 +79,14 @@ public class MatchTests : GameTest
 	Arrow[] Arrows() => mHandler.GetComponentsInChildren<Arrow>();
 
 	/// <summary>Swipes arrow a when its timer reaches at, turned by turn eighths, len of the screen long; the feedback shown.</summary>
-	string Swipe(Arrow a, float at = 1.5f, int turn = 0, float len = .15f)
+	string Swipe(Arrow a, float at = 1.5f, int turn = 0, float len = .15f, bool flick = false)
 	{
 		while (a.Timer < at - 1e-3f) Host.Frame();
 		double r = ((int)a.mDirection + turn) * Math.PI / 4;
 		Host.TouchDown(512, 384);
 		Host.Frame();
 		Host.TouchMove(512 + (float)Math.Sin(r) * len * 1024, 384 + (float)Math.Cos(r) * len * 768);
-		Host.Frame();
+		if (!flick) Host.Frame();
 		Host.TouchUp();
 		Host.Run(.3f);
 		return mText.Text;
@@ -101,8 +101,9 @@ public class MatchTests : GameTest
 		Host.Frame();
 		Arrow[] first = Arrows();
 		Assert.Equal(5, first.Length);
-		foreach (Arrow a in first) Assert.Equal("Perfect!", Swipe(a));
+		foreach (Arrow a in first) Assert.Equal("Perfect!", Swipe(a, flick: a == first[0]));
 		Assert.All(first, a => Assert.Equal(1, a.Result, 2));
+		Assert.All(first, a => Assert.False(float.IsNaN(a.mRotationTransform.rotation.w)));
 		Assert.Equal(Time.time / 13, mTime.Value, 3);
 		Host.Run(13.7f - Time.time);
 		Assert.True(mPower.Value >= 1);

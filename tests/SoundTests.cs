@@ -73,8 +73,10 @@ public class SoundTests : GameTest
 		E.PlayMusic(M);
 		E.MuteMusic(true);
 		E.FadeInMusic(N, 1, 1);
+		E.PlayMusic(M);
 		Host.Run(1);
 		AudioSource[] on = On(p);
+		Assert.Equal(2, on.Length);
 		Assert.True(on[1].isPlaying);
 		Assert.True(on[0].volume == 0 && on[1].volume == 0);
 		Assert.Equal(0, PlayerPrefs.GetInt("MusicEnabled"));

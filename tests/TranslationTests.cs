@@ -67,6 +67,8 @@ public class TranslationTests : GameTest
 	public void GetFallsBackToEnglishThenToTheKey()
 	{
 		File.WriteAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "Pirate.txt"), "ZZ;z\nBUTTON_YES;Aye\n");
+		Application.systemLanguage = SystemLanguage.French;
+		Assert.Equal("en", NeoLanguageManager.GetLanguageCode());
 		NeoLanguageManager.Load("Pirate");
 		Assert.Equal("Pirate", NeoLanguageManager.UsedLanguage);
 		Assert.Equal("Aye", NeoLanguageManager.Get("BUTTON_YES"));
