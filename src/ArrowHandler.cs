@@ -143,11 +143,11 @@ public class ArrowHandler : MonoBehaviour
 			
 			bool selected;
 			
-			bool hasAvionSelected = false;
+			bool lastWasDown = false;
 			
 			for(int i = 0; i < set.mDirections.Length - 1; ++i)
 			{
-				selected = !hasAvionSelected && downList.Count > 0 && UnityEngine.Random.Range(0, modulo - s) == 0;
+				selected = !lastWasDown && downList.Count > 0 && UnityEngine.Random.Range(0, modulo - s) == 0;
 				
 				if(selected)
 				{
@@ -156,7 +156,7 @@ public class ArrowHandler : MonoBehaviour
 					mCurrentSet[i] = CreateArrow(downList[r], (ArrowDispatchDelay * i) + mBeginDelay);
 					
 					downList.RemoveAt(r);
-					hasAvionSelected = true;
+					lastWasDown = true;
 					s = 0;
 				}
 				else
@@ -167,7 +167,7 @@ public class ArrowHandler : MonoBehaviour
 					
 					noDownList.RemoveAt(r);
 					s++;
-					hasAvionSelected = false;
+					lastWasDown = false;
 				}
 			}
 		}

@@ -8,15 +8,15 @@ public class LanguageObject : MonoBehaviour {
 	
 	// Use this for initialization
 	void Awake () {
-        Transform[] mChildren = transform.GetComponentsInChildren<Transform>();
+        Transform[] children = transform.GetComponentsInChildren<Transform>();
         string language = NeoLanguageManager.GetLanguageCode();
-        for (int i = 0; i < mChildren.Length; ++i)
+        for (int i = 0; i < children.Length; ++i)
         {
             // GetComponentsInChildren includes this object's own transform, which must stay
             // active.
-            if (mChildren[i] != this.transform)
+            if (children[i] != this.transform)
             {
-                GameObject o = mChildren[i].gameObject;
+                GameObject o = children[i].gameObject;
                 o.SetActive(o.name == language);
             }
         }

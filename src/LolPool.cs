@@ -17,20 +17,20 @@ public class LolPool : MonoBehaviour
         public bool available;
     }
 
-    private PoolObject[] cats;
+    private PoolObject[] poolObjects;
 	private bool stayAlive;
 	
 	public void StayAlive()
 	{
 		stayAlive = true;
 		DontDestroyOnLoad(gameObject);
-		if(cats != null)
+		if(poolObjects != null)
 		{
-			for(int i = 0; i < cats.Length; i++)
+			for(int i = 0; i < poolObjects.Length; i++)
 			{
-				if(cats[i].obj != null)
+				if(poolObjects[i].obj != null)
 				{
-					DontDestroyOnLoad(cats[i].obj);
+					DontDestroyOnLoad(poolObjects[i].obj);
 				}
 			}
 		}
@@ -38,13 +38,13 @@ public class LolPool : MonoBehaviour
 	
 	public void Vanish()
 	{
-		if(cats != null)
+		if(poolObjects != null)
 		{
-			for(int i = 0; i < cats.Length; i++)
+			for(int i = 0; i < poolObjects.Length; i++)
 			{
-				if(cats[i].obj != null)
+				if(poolObjects[i].obj != null)
 				{
-					Destroy(cats[i].obj);
+					Destroy(poolObjects[i].obj);
 				}
 			}
 		}
@@ -58,30 +58,30 @@ public class LolPool : MonoBehaviour
 
     public void Reset()
     {
-		if(cats != null)
+		if(poolObjects != null)
 		{
-			for(int i = 0; i < cats.Length; i++)
+			for(int i = 0; i < poolObjects.Length; i++)
 			{
-				if(cats[i].obj != null)
+				if(poolObjects[i].obj != null)
 				{
-					Destroy(cats[i].obj);
+					Destroy(poolObjects[i].obj);
 				}
 			}
 		}
 		
         // Rebuilds the pool from scratch, destroying every earlier object, including any that are
         // checked out.
-        cats = new PoolObject[defaultAmount];
+        poolObjects = new PoolObject[defaultAmount];
         for (int i = 0; i < defaultAmount; i++)
         {
-			cats[i] = new PoolObject();
-            cats[i].available = true;
-            cats[i].obj = Instantiate(mObjectTemplate, Vector3.zero, Quaternion.identity) as GameObject;
-            cats[i].obj.SetActive(false);
-            cats[i].obj.transform.parent = transform;
+			poolObjects[i] = new PoolObject();
+            poolObjects[i].available = true;
+            poolObjects[i].obj = Instantiate(mObjectTemplate, Vector3.zero, Quaternion.identity) as GameObject;
+            poolObjects[i].obj.SetActive(false);
+            poolObjects[i].obj.transform.parent = transform;
 			if(stayAlive)
 			{
-				DontDestroyOnLoad(cats[i].obj);
+				DontDestroyOnLoad(poolObjects[i].obj);
 			}
 
         }
@@ -91,12 +91,12 @@ public class LolPool : MonoBehaviour
     {
         // Hands out the first idle object. When none is free, the pool grows by one beyond
         // defaultAmount.
-        for (int i = 0; i < cats.Length; i++)
+        for (int i = 0; i < poolObjects.Length; i++)
         {
-            if (cats[i].available)
+            if (poolObjects[i].available)
             {
-                cats[i].available = false;
-                return cats[i].obj;
+                poolObjects[i].available = false;
+                return poolObjects[i].obj;
             }
         }
         PoolObject po = new PoolObject();
@@ -108,25 +108,25 @@ public class LolPool : MonoBehaviour
 		{
 			DontDestroyOnLoad(po.obj);
 		}
-        ArrayHelper.AddObjectToArray(po, cats, out cats);
+        ArrayHelper.AddObjectToArray(po, poolObjects, out poolObjects);
         return po.obj;
     }
 
-    public void ReleaseObj(GameObject cat)
+    public void ReleaseObj(GameObject obj)
     {
 		bool clean = false;
-        for (int i = 0; i < cats.Length; i++)
+        for (int i = 0; i < poolObjects.Length; i++)
         {
-            if (cats[i].obj == cat)
+            if (poolObjects[i].obj == obj)
             {
-                cats[i].obj.SetActive(false);
-                cats[i].available = true;
+                poolObjects[i].obj.SetActive(false);
+                poolObjects[i].available = true;
                 // Objects beyond defaultAmount are destroyed on return, shrinking the pool back to
                 // its usual size.
-                if (cats.Length > defaultAmount)
+                if (poolObjects.Length > defaultAmount)
                 {
-                    Destroy(cats[i].obj);
-                    ArrayHelper.RemoveIndexFromArray(i, cats, out cats);
+                    Destroy(poolObjects[i].obj);
+                    ArrayHelper.RemoveIndexFromArray(i, poolObjects, out poolObjects);
 					clean = true;
                 }
                 // The early return means CleanUp below is never reached from this loop.
@@ -144,12 +144,12 @@ public class LolPool : MonoBehaviour
     void CleanUp()
     {
         int i = 0;
-        while (i < cats.Length)
+        while (i < poolObjects.Length)
         {
-            if(!cats[i].available)
+            if(!poolObjects[i].available)
             {
-                Destroy(cats[i].obj);
-                ArrayHelper.RemoveIndexFromArray(i, cats, out cats);
+                Destroy(poolObjects[i].obj);
+                ArrayHelper.RemoveIndexFromArray(i, poolObjects, out poolObjects);
             }
 			else
 			{
@@ -162,10 +162,10 @@ public class LolPool : MonoBehaviour
     {
 		if(!resistReleaseAll)
 		{
-	        for (int i = 0; i < cats.Length; i++)
+	        for (int i = 0; i < poolObjects.Length; i++)
 	        {
-	            cats[i].obj.SetActive(false);
-	            cats[i].available = true;
+	            poolObjects[i].obj.SetActive(false);
+	            poolObjects[i].available = true;
 	        }
 		}
     }

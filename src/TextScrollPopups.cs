@@ -145,7 +145,7 @@ public class TextScrollPopups : MonoBehaviour
 						mScrollImageContainer.SetActive(false);
 						if (!string.IsNullOrEmpty(mExpectedTextureName))
 						{
-							TextureDownloader.GetTexture(request.ImageURL, new System.Action<Texture>(InsertImage));
+							TextureDownloader.GetTexture(request.ImageURL, InsertImage);
 						}
 						
 						mScroll.ScrollListTo(0);
@@ -177,9 +177,9 @@ public class TextScrollPopups : MonoBehaviour
 		mScrollImage.material.mainTexture = texture;
 		// A clone of the container is inserted at the top of the list; the template itself stays
 		// hidden.
-		GameObject imageNoodle = Instantiate(mScrollImageContainer) as GameObject;
-		imageNoodle.SetActive(true);
-		mScroll.InsertItem(imageNoodle.GetComponent(typeof(IUIListObject)) as IUIListObject, 0, false);
+		GameObject imageItem = Instantiate(mScrollImageContainer) as GameObject;
+		imageItem.SetActive(true);
+		mScroll.InsertItem(imageItem.GetComponent(typeof(IUIListObject)) as IUIListObject, 0, false);
 		mScroll.ScrollListTo(0);
 	}
 
