@@ -181,7 +181,7 @@ public class NeoLanguageManager
 			if(found){
 				PlayerPrefs.SetString("UsedLanguage",Application.systemLanguage.ToString());
 			}else{
-				PlayerPrefs.SetString("UsedLanguage","English");
+				PlayerPrefs.SetString("UsedLanguage",CSVParser.DefaultLanguage);
 				
 				if(TeamCentralControl.NumberOfAvailableLanguages > 1){
 					LanguageChoicePopup.ShowLanguageSelect();
@@ -203,7 +203,7 @@ public class NeoLanguageManager
 
     private static void LoadDefaultLanguage()
     {
-		string language = "English";
+		string language = CSVParser.DefaultLanguage;
 
         DebugManager.Log("NeoLang", "DefaultLanguage:" + language);
 
@@ -215,7 +215,7 @@ public class NeoLanguageManager
 	/// language.
 	/// </summary>
 	public static void Load(string language){
-		PlayerPrefs.SetString("UsedLanguage",language.ToString());
+		PlayerPrefs.SetString("UsedLanguage",language);
 		Load();
 		ChallengeUpdater.ForceUpdateAllOnNextCheck();
 	}

@@ -404,13 +404,11 @@ public class SocialManager : MonoBehaviour
 	/// </summary>
 	public static bool OpenGraphAction(string typeOfAction, string typeOfObject, string objectURL, string optionalParameters, System.Action afterPostingAction)
 	{
-		bool isSessionValid = false;
-		isSessionValid = FacebookCombo.isSessionValid();
+		bool isSessionValid = FacebookCombo.isSessionValid();
 		
 		if (isSessionValid && Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			string token = "no_token";
-			token = FacebookCombo.getAccessToken();
+			string token = FacebookCombo.getAccessToken();
 			// The access token and optionalParameters go straight into the query string, so
 			// optionalParameters must begin with "&" and be URL-encoded.
 			string path = "me/" + fbappid + ":" + typeOfAction + "?" + typeOfObject + "=" + objectURL + "&access_token=" + token + optionalParameters;
@@ -452,14 +450,11 @@ public class SocialManager : MonoBehaviour
 	/// </summary>
 	private static bool UpdatePermissions()
 	{
-		bool isSessionValid = false;
-		isSessionValid = FacebookAndroid.isSessionValid();
+		bool isSessionValid = FacebookAndroid.isSessionValid();
 		
 		if (Application.internetReachability != NetworkReachability.NotReachable && isSessionValid)
 		{
-			List<System.Object> newPermissions = null;
-			
-			newPermissions = FacebookAndroid.getSessionPermissions();
+			List<System.Object> newPermissions = FacebookAndroid.getSessionPermissions();
 			bool permissionsChanged = false;
 			string[] permissionsToRequest = new string[0];
 			string[] alreadyRequested = PermissionsRequested;
